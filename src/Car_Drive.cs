@@ -36,9 +36,7 @@ public class Car_Drive : MonoBehaviour
         RightCons = 1000;
         TopCons = 900;
         BottomCons = -1000;
-        // The bar's maximum is always 10 whatever Maxhealth holds, so the bar only reads right
-        // when Maxhealth is 10.
-        healthBar.MaxHealth((int)10);
+        healthBar.MaxHealth(Maxhealth);
         currentHealth = Maxhealth;
         transform.position = SpawnPoint;
         RearSpikes.SetActive(false);
@@ -73,11 +71,9 @@ public class Car_Drive : MonoBehaviour
                 }
             }
             
-            // This is an exact float comparison, so turnSpeed keeps dropping by 0.01 per frame
-            // unless it lands on exactly 100.
-            if (turnSpeed != 100f)
+            if (turnSpeed > 100f)
             {
-                turnSpeed -= 0.01f;
+                turnSpeed = Mathf.Max(turnSpeed - 0.01f, 100f);
             }
             
             if (Input.GetMouseButton(1))
@@ -90,11 +86,6 @@ public class Car_Drive : MonoBehaviour
             else if (velocity > accelerationRt * -1)
             {
                 velocity -= accelerationRt / 25f;
-            }
-            // For this car, movement is applied here and again below, so it moves twice per frame.
-            if (!dieing)
-            {
-                gameObject.transform.Translate(new Vector3(velocity, 0, 0) * Time.deltaTime, Space.Self);
             }
         }
         else
@@ -122,9 +113,9 @@ public class Car_Drive : MonoBehaviour
                 }
             }
             
-            if (turnSpeed != 100f)
+            if (turnSpeed > 100f)
             {
-                turnSpeed -= 0.01f;
+                turnSpeed = Mathf.Max(turnSpeed - 0.01f, 100f);
             }
             
             if (Input.GetKey(Rightbtn))
