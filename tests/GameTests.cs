@@ -122,9 +122,9 @@ public class GameTests
         Assert.Equal(599.6f, car.velocity, 3);
         Drop(2);
         Assert.Equal(199.99f, car.turnSpeed, 3);
-        car.turnSpeed = 100.015f;
+        car.turnSpeed = Car("car3").turnSpeed = 100.015f;
         Frames(3);
-        Assert.Equal(100f, car.turnSpeed); // the boost falls back to 100 and stays there
+        Assert.Equal((100f, 100f), (car.turnSpeed, Car("car3").turnSpeed)); // falls back to 100 and stays
         car.currentHealth = 1;
         car.healthBar.SetHealth(1);
         Drop(3);
